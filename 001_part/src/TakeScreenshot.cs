@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class TakeScreenshot : MonoBehaviour {
+
+	/// <summary>
+	/// Unity calls this every frame while enabled; the body does nothing.
+	/// </summary>
+	void Update () {
+	
+	}
+}
