@@ -444,9 +444,9 @@ public partial class MainMenu : MonoBehaviour
 
         Time.timeScale = 1;
 
-        mobileIntegration.inicializar(LevelSelection.getUrlCurrent(), GlobalData.isLite);
+        mobileIntegration.inicializar();
 
-        Tracker.trackPageView(Application.loadedLevelName + "_30");
+        mobileIntegration.trackPageView(Application.loadedLevelName + "_30");
 
         int executions = PlayerPrefs.GetInt("NumExecutions", 0);
 

@@ -399,7 +399,7 @@ public class WorldUpdater : MonoBehaviour
 		if(numTNT > 0) has_tnt = true;
 		else has_tnt = false;
 
-        Tracker.trackPageView(Application.loadedLevelName + "_30");
+        mobileIntegration.trackPageView(Application.loadedLevelName + "_30");
 		
 		rect_remove_ads = new Rect(0,0,0,0);
 		rect_remove_ads_button = new Rect(0,0,0,0);
