@@ -39,15 +39,16 @@ public static class Scenes
 
 	static void BuildIntro()
 	{
+		new GameObject("mobileIntegration").AddComponent<mobileIntegration>();
+
 		GameObject cam = new GameObject("Main Camera");
 		cam.AddComponent<MainMenu>();
-		cam.AddComponent<AudioSource>();
+		cam.AddComponent<AudioSource>().clip = (AudioClip)Resources.Load("Audio/music_menu", typeof(AudioClip));
 		cam.AddComponent<InAppPayments>();
 
 		new GameObject("DailyRewards").AddComponent<DailyRewards>();
 		new GameObject("GameServicesTrain").AddComponent<GameServicesTrain>();
 		new GameObject("InAppsTrain").AddComponent<InAppsTrain>();
-		new GameObject("mobileIntegration").AddComponent<mobileIntegration>();
 	}
 
 	// A level of era w, number n (1 to 12). The targets grow a little with the number and the era.

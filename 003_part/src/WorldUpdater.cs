@@ -632,7 +632,7 @@ public class WorldUpdater : MonoBehaviour
 			{
 				if(gold_earned > targetMoney) Logros.setLogro(Logros.too_much_gold);
 			
-				if(!passengers_missing){
+				if(passengers_missing){
 					return 2;
 				}else
 				{

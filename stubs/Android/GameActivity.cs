@@ -1,5 +1,4 @@
-// Stands in for the game's Android activity: game services (sign-in, achievements, scores,
-// leaderboards, avatar images, cloud save by key), the banner calls and billing.
+// Stands in for the game's Android activity: game services (sign-in, achievements, scores, leaderboards, avatars, cloud save), banner calls, billing.
 using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
@@ -19,7 +18,6 @@ namespace com.unity3d.player
 
 		private HashSet<string> loadedImages = new HashSet<string>();
 		private string billingCallbackObject;
-		private bool adsDisabled;
 
 		// This device's state (signed in, default key) lives in the data folder; the account's
 		// scores, achievements and saved slots live in the cloud folder, which devices may share.
@@ -105,9 +103,10 @@ namespace com.unity3d.player
 				return;
 			// A leaderboard keeps the player's best score.
 			string old = GetValue(AccountPath, "score." + board);
-			if (old == null || int.Parse(old) < val)
-				SetValue(AccountPath, "score." + board, val.ToString());
-			EngineHost.Log("games: score " + val + " sent to " + board);
+			if (old != null && int.Parse(old) >= val)
+				return;
+			SetValue(AccountPath, "score." + board, val.ToString());
+			EngineHost.Log("games: best score on " + board + " is " + val);
 		}
 
 		public void showLeaderboardsGames(string board)
@@ -284,28 +283,22 @@ namespace com.unity3d.player
 			EngineHost.Log("cloud: slot " + key + " saved");
 		}
 
-		// ---- banner ----
+		// ---- banner: the Java bridge logs these calls; no banner is drawn here ----
 
 		public void setupAds(string key, string position)
 		{
-			EngineHost.Log("ads: banner set up at " + position);
 		}
 
 		public void showAd()
 		{
-			if (!adsDisabled)
-				EngineHost.Log("ads: banner shown");
 		}
 
 		public void hideAd()
 		{
-			EngineHost.Log("ads: banner hidden");
 		}
 
 		public void disableAds()
 		{
-			adsDisabled = true;
-			EngineHost.Log("ads: banners disabled");
 		}
 
 		// ---- billing: the store never takes a payment here ----

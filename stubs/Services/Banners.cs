@@ -1,4 +1,4 @@
-// Stands in for the banner ad plug-in: a banner's visibility, position and fixed size; nothing is drawn.
+// Stands in for the banner ad plug-in: a banner's visibility and fixed size; nothing is drawn.
 using UnityEngine;
 
 public class Banners

@@ -61,8 +61,10 @@ namespace UnityEngine
             return Result<T>(value);
         }
 
+        // Calls that act are logged; the queries that callers poll every frame are not.
         public void Call(string methodName, params object[] args)
         {
+            EngineHost.Log("java: " + type.Name + "." + methodName + "(" + string.Join(", ", args) + ")");
             Invoke(methodName, args);
         }
 
@@ -73,7 +75,6 @@ namespace UnityEngine
 
         private object Invoke(string methodName, object[] args)
         {
-            EngineHost.Log("java: " + type.Name + "." + methodName + "(" + string.Join(", ", args) + ")");
             MethodInfo method = type.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static)
                 .FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length == args.Length);
             if (method == null)

@@ -16,10 +16,10 @@ namespace UnityEngine
 
         public override string name
         {
-            get { return gameObject != null ? gameObject.name : base.name; }
+            get { return (object)gameObject != null ? gameObject.name : base.name; }
             set
             {
-                if (gameObject != null)
+                if ((object)gameObject != null)
                     gameObject.name = value;
                 else
                     base.name = value;
@@ -46,7 +46,7 @@ namespace UnityEngine
             if (this is MonoBehaviour script)
                 EngineHost.SendTo(script, "OnDestroy", null, false);
             base.DestroyNow();
-            if (gameObject != null)
+            if ((object)gameObject != null)
                 gameObject.Remove(this);
         }
     }
@@ -68,17 +68,12 @@ namespace UnityEngine
             get { return parentTransform; }
             set
             {
-                if (parentTransform != null)
+                if ((object)parentTransform != null)
                     parentTransform.children.Remove(this);
                 parentTransform = value;
-                if (value != null)
+                if ((object)value != null)
                     value.children.Add(this);
             }
-        }
-
-        public int childCount
-        {
-            get { return children.Count; }
         }
 
         public void DetachChildren()

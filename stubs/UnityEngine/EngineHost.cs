@@ -90,11 +90,6 @@ namespace UnityEngine
             scenes[name] = build;
         }
 
-        internal static string SceneName(int index)
-        {
-            return index >= 0 && index < sceneOrder.Count ? sceneOrder[index] : "#" + index;
-        }
-
         public static void LoadScene(string name)
         {
             if (!scenes.ContainsKey(name))
@@ -113,18 +108,12 @@ namespace UnityEngine
 
             // As with the engine's saved scenes, Awake runs once every object of the scene is made.
             awakeLater = new List<MonoBehaviour>();
-            try
-            {
-                scenes[name]();
-            }
-            finally
-            {
-                List<MonoBehaviour> built = awakeLater;
-                awakeLater = null;
-                foreach (MonoBehaviour script in built)
-                    if (!script.destroyed)
-                        SendTo(script, "Awake", null, false);
-            }
+            scenes[name]();
+            List<MonoBehaviour> built = awakeLater;
+            awakeLater = null;
+            foreach (MonoBehaviour script in built)
+                if (!script.destroyed)
+                    SendTo(script, "Awake", null, false);
         }
 
         internal static void AddObject(GameObject go)

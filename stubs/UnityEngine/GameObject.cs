@@ -34,7 +34,7 @@ namespace UnityEngine
 
         internal bool activeInHierarchy
         {
-            get { return activeSelfValue && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
+            get { return activeSelfValue && ((object)transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
         }
 
         public void SetActive(bool value)
@@ -45,7 +45,7 @@ namespace UnityEngine
         internal GameObject Root()
         {
             Transform t = transform;
-            while (t.parent != null)
+            while ((object)t.parent != null)
                 t = t.parent;
             return t.gameObject;
         }
@@ -125,7 +125,7 @@ namespace UnityEngine
         internal override void DestroyNow()
         {
             base.DestroyNow();
-            if (transform.parent != null)
+            if ((object)transform.parent != null)
                 transform.parent.children.Remove(transform);
             foreach (Transform child in transform.children.ToList())
                 Destroy(child.gameObject);
