@@ -244,7 +244,7 @@ namespace UnityEngine
         public static void Reset()
         {
             foreach (GameObject go in objects.ToList())
-                go.destroyed = true;
+                Object.Destroy(go);
             objects = new List<GameObject>();
             scenes = new Dictionary<string, Action>();
             sceneOrder = new List<string>();
