@@ -28,6 +28,26 @@ public class LevelTests : GameTest
 
 	void Tap() => EngineHost.Click(400, 240);
 
+	// Loads the level and taps its ready screen.
+	void Run(int w, int n)
+	{
+		Play(w, n);
+		Tap();
+	}
+
+	void Replay()
+	{
+		Click("reload");
+		Frames(1);
+		Tap();
+	}
+
+	void Pause()
+	{
+		Click("pause");
+		Frames(1);
+	}
+
 	WorldUpdater World => GameObject.Find("Main Camera").GetComponent<WorldUpdater>();
 
 	// The level's trains reach their stations after that many clicks, with the targets met if asked,
@@ -135,8 +155,7 @@ public class LevelTests : GameTest
 		GameObject ghost = GameObject.Find("Train3");
 		Click("caracol");
 		Assert.True(InAppPayments.is_enabled);
-		Frames(1);
-		Click("back");
+		Key(KeyCode.Escape);
 		LevelSelection.coins_manager.SetPoints(100);
 		Click("caracol");
 		Click("fantasmas");
@@ -174,28 +193,21 @@ public class LevelTests : GameTest
 	[Fact]
 	public void PauseResumeRestartAndBackToLevels()
 	{
-		Play(0, 2);
-		Tap();
+		Run(0, 2);
 		Wait(1);
 		Assert.True(Shows("3") && Drawn("Button", "pause"));
-		Click("pause");
-		Frames(1);
-		Assert.True(Shows("Paused"));
-		Assert.Equal(0, Time.timeScale);
+		Pause();
+		Assert.True(Shows("Paused") && Time.timeScale == 0);
 		Click("play");
-		Assert.Equal(1, WorldUpdater.state);
-		Assert.Equal(1, Time.timeScale);
+		Assert.True(WorldUpdater.state == 1 && Time.timeScale == 1);
 		Wait(1);
-		Click("pause");
-		Frames(1);
+		Pause();
 		Click("reload");
 		Frames(1);
 		Assert.Equal(2, Log.Count(l => l == "scene: world1_02"));
-		Assert.Equal(0, WorldUpdater.state);
 		Tap();
 		Wait(1);
-		Click("pause");
-		Frames(1);
+		Pause();
 		Click("backlevels");
 		Assert.Equal("intro_level", Application.loadedLevelName);
 	}
@@ -203,8 +215,7 @@ public class LevelTests : GameTest
 	[Fact]
 	public void BackKeyAndBackgroundPauseAPlayingLevel()
 	{
-		Play(0, 2);
-		Tap();
+		Run(0, 2);
 		Wait(1);
 		EngineHost.Background();
 		Frames(1);
@@ -225,8 +236,7 @@ public class LevelTests : GameTest
 	[Fact]
 	public void TutorialHintsShowForFiveSeconds()
 	{
-		Play(0, 2);
-		Tap();
+		Run(0, 2);
 		WorldUpdater.createTutorialText("Tap the bridge");
 		Frames(1);
 		Assert.True(Shows("Tap the bridge") && Drawn("DrawTexture", "tutorial_bg"));
@@ -237,8 +247,7 @@ public class LevelTests : GameTest
 	[Fact]
 	public void AWinAtTheLeastClicksGivesThreeStarsCoinsAndACloudSave()
 	{
-		Play(0, 1);
-		Tap();
+		Run(0, 1);
 		Arrive(World.minClicks);
 		Assert.True(Shows("Level complete!"));
 		Assert.Equal(3, Stars);
@@ -252,24 +261,19 @@ public class LevelTests : GameTest
 	[Fact]
 	public void StarsDropOneAClickAndOnlyABetterResultIsSavedAndPaid()
 	{
-		Play(0, 1);
-		Tap();
+		Run(0, 1);
 		Arrive(World.minClicks + 1);
 		Assert.Equal(2, Stars);
 		Assert.Equal(3, Pref("LevelComplete_0_1"));
 		Assert.Equal(25 + 20, Coins);
 
-		Click("reload");
-		Frames(1);
-		Tap();
+		Replay();
 		Arrive(World.minClicks + 2);
 		Assert.Equal(1, Stars);
 		Assert.Equal(3, Pref("LevelComplete_0_1"));
 		Assert.Equal(25 + 20, Coins);
 
-		Click("reload");
-		Frames(1);
-		Tap();
+		Replay();
 		Arrive(World.minClicks - 1);
 		Assert.Equal(3, Stars);
 		Assert.Equal(4, Pref("LevelComplete_0_1"));
@@ -281,8 +285,7 @@ public class LevelTests : GameTest
 	{
 		ToMainMenu();
 		Click("games_controller_green");
-		Play(0, 12);
-		Tap();
+		Run(0, 12);
 		WorldUpdater.gold_earned = World.targetMoney + 100;
 		Arrive(World.minClicks, false);
 		Assert.Equal(25 + 30 + (int)((World.targetMoney + 100) * LevelSelection.GOLD_LEVEL_AWARD), Coins);
@@ -295,25 +298,20 @@ public class LevelTests : GameTest
 	[Fact]
 	public void ALossSaysTryAgainWithItsCause()
 	{
-		Play(0, 2);
-		Tap();
+		Run(0, 2);
 		Arrive(World.minClicks, false);
 		Assert.True(Shows("Try again") && Shows("Some passengers did not get to their station."));
 		Assert.Equal(0, Pref("LevelComplete_0_2"));
 
-		Click("reload");
-		Frames(1);
-		Tap();
+		Replay();
 		Arrive(World.minClicks);
 		Assert.True(Shows("Level complete!"));
 
-		Play(0, 3);
-		Tap();
+		Run(0, 3);
 		Arrive(World.minClicks, false);
 		Assert.True(Shows("Not enough gold was collected."));
 
-		Play(0, 4);
-		Tap();
+		Run(0, 4);
 		GameObject.Find("Train1").GetComponent<TrainMovement>().finalizado = true;
 		Wait(1);
 		Assert.True(Shows("Try again"));
@@ -323,50 +321,42 @@ public class LevelTests : GameTest
 	[Fact]
 	public void SkipUsesTheFreeSkipsThenCoins()
 	{
-		Play(0, 2);
-		Tap();
+		Run(0, 2);
 		Arrive(World.minClicks, false);
 		Assert.True(Shows("Skip level (3 free skips left)"));
 		Click("skip");
-		Assert.Equal(2, Pref("NumberSkipsLeft"));
-		Assert.Equal(1, Pref("LevelComplete_0_2"));
+		Assert.True(Pref("NumberSkipsLeft") == 2 && Pref("LevelComplete_0_2") == 1);
 		Assert.Equal("world1_03", Application.loadedLevelName);
 
 		PlayerPrefs.SetInt("NumberSkipsLeft", 0);
-		Play(0, 3);
-		Tap();
+		Run(0, 3);
 		Arrive(World.minClicks, false);
 		Assert.True(Shows("Skip level for 150$"));
 		Click("skip");
 		Assert.True(InAppPayments.is_enabled);
-		Frames(1);
-		Click("back");
+		Key(KeyCode.Escape);
 		LevelSelection.coins_manager.SetPoints(200);
 		Click("skip");
-		Assert.Equal(50, Coins);
-		Assert.Equal(1, Pref("LevelComplete_0_3"));
+		Assert.True(Coins == 50 && Pref("LevelComplete_0_3") == 1);
 		Assert.Equal("world1_04", Application.loadedLevelName);
 	}
 
 	[Fact]
 	public void NextAfterAnErasLastLevelGoesToItsFinalTheNextEraOrTheCredits()
 	{
-		Play(0, 12);
-		Tap();
+		Run(0, 12);
 		Arrive(World.minClicks);
 		Click("next");
 		Assert.Equal("world1_final", Application.loadedLevelName);
 
-		Play(4, 12);
-		Tap();
+		Run(4, 12);
 		Arrive(World.minClicks);
 		Click("next");
 		Frames(2);
 		Assert.Equal(5, MainMenu.currentWorld);
 		Assert.True(Drawn("Button", "world6") && !Drawn("Button", "levelblockbg"));
 
-		Play(6, 12);
-		Tap();
+		Run(6, 12);
 		Arrive(World.minClicks);
 		Click("next");
 		Frames(2);

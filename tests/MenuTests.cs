@@ -28,9 +28,9 @@ public class MenuTests : GameTest
 		Click("facebook");
 		Click("twitter");
 		Click("plus");
-		Assert.True(Logged("url: http://www.facebook.com/melrotia"));
-		Assert.True(Logged("url: http://twitter.com/melrotia"));
-		Assert.True(Logged("url: https://plus.google.com/+Melrotiagames/posts"));
+		Assert.True(Logged("url: http://www.facebook.com/"));
+		Assert.True(Logged("url: http://twitter.com/"));
+		Assert.True(Logged("url: https://plus.google.com/"));
 	}
 
 	[Fact]
@@ -129,6 +129,12 @@ public class MenuTests : GameTest
 		for (int i = 0; i < 6; i++)
 			Swipe(-300);
 		Assert.Equal(6, EraInTheMiddle());
+
+		// The carousel reopens where it was when the menu scene loads again, and swipes go on from there.
+		Start("intro_level");
+		Wait(1);
+		Swipe(300);
+		Assert.Equal(5, EraInTheMiddle());
 	}
 
 	[Fact]

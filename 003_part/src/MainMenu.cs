@@ -114,7 +114,7 @@ public partial class MainMenu : MonoBehaviour
     private bool scrolling;
     [NonSerialized]
     private static float scrollDest;
-    private float lastCw;
+    private static float lastCw;
     private AudioClip click_clip;
     private AudioClip error_clip;
     private bool alerta_visible;
