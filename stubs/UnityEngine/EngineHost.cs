@@ -187,6 +187,7 @@ namespace UnityEngine
                 if (!Running(script))
                     continue;
                 GUI.BeginOnGUI();
+                GUI.owner = script;
                 SendTo(script, "OnGUI", null, false);
                 script.guiDepth = GUI.depth;
             }

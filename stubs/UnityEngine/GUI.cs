@@ -22,8 +22,15 @@ namespace UnityEngine
         private static Stack<Vector2> offsets = new Stack<Vector2>();
         private static Stack<Rect> clips = new Stack<Rect>();
 
+        // The scripts whose button was under the press, and the script whose OnGUI runs now: as in
+        // the engine, a release only fires a button of a script that took the press.
+        private static HashSet<object> pressed = new HashSet<object>();
+        internal static object owner;
+
         public static void BeginFrame()
         {
+            if (Input.GetMouseButtonDown(0))
+                pressed.Clear();
             DrawList.Clear();
             offsets.Clear();
             clips.Clear();
@@ -148,7 +155,7 @@ namespace UnityEngine
         // True when mouse button 0 is released inside the rect as the open views clip it and the matrix places it.
         private static bool Clicked(Rect position)
         {
-            if (!enabled || !Input.GetMouseButtonUp(0))
+            if (!enabled || !(Input.GetMouseButtonDown(0) || Input.GetMouseButtonUp(0)))
                 return false;
             Rect r = Offset(position);
             if (clips.Count > 0)
@@ -156,7 +163,14 @@ namespace UnityEngine
             if (r.width <= 0 || r.height <= 0)
                 return false;
             Vector3 mouse = Input.mousePosition;
-            return ToScreen(r).Contains(new Vector2(mouse.x, Screen.height - mouse.y));
+            bool inside = ToScreen(r).Contains(new Vector2(mouse.x, Screen.height - mouse.y));
+            if (Input.GetMouseButtonDown(0))
+            {
+                if (inside)
+                    pressed.Add(owner);
+                return false;
+            }
+            return inside && pressed.Contains(owner);
         }
 
         // Moves a rect by the content origin of the innermost open scroll view or window.
