@@ -281,6 +281,17 @@ public class LevelTests : GameTest
 	}
 
 	[Fact]
+	public void TheRemoveAdsOfferStandsBesideTheBannerUntilAdsAreRemoved()
+	{
+		Play(0, 2);
+		Assert.True(Drawn("DrawTexture", "bannerclose"));
+		mobileIntegration.removeAds();
+		Frames(1);
+		Assert.False(Drawn("DrawTexture", "bannerclose"));
+		Assert.True(Logged("java: GameActivity.disableAds()"));
+	}
+
+	[Fact]
 	public void AWinSignedInSendsAchievementsAndScores()
 	{
 		ToMainMenu();
