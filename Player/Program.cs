@@ -102,7 +102,7 @@ public static class Program
 		else if(p.Length == 2) type = typeof(MainMenu).Assembly.GetType(p[0]);
 
 		string name = p[p.Length - 1];
-		BindingFlags flags = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.FlattenHierarchy | (target != null ? BindingFlags.Instance : BindingFlags.Static);
+		BindingFlags flags = BindingFlags.Public | BindingFlags.FlattenHierarchy | (target != null ? BindingFlags.Instance : BindingFlags.Static);
 		FieldInfo field = type == null ? null : type.GetField(name, flags);
 		PropertyInfo property = type == null || field != null ? null : type.GetProperty(name, flags);
 
