@@ -21,7 +21,6 @@ public class PartsTests : GameTest
 	[Fact]
 	public void DefaultGUILaysOutByAnchorAndParentAndReportsClicks()
 	{
-		Frames(1);
 		GameObject go = new GameObject("Obj");
 		DefaultGUI gui = go.AddComponent<DefaultGUI>();
 		gui.gui_controller = go.AddComponent<LoggingMenu>();

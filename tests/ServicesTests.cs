@@ -22,9 +22,11 @@ public class ServicesTests : GameTest
 	static int Level(int n) => PlayerPrefs.GetInt("LevelComplete_0_" + n, 0);
 
 	[Fact]
-	public void CloudSaveMergesTwoDevicesAndLoadingOnlyRaisesResults()
+	public void CloudSaveReachesASignedInDeviceMergesConflictsAndLoadingOnlyRaisesResults()
 	{
 		Device("a");
+		GameServicesBase.signInGames();
+		Frames(1);
 		LevelSelection.coins_manager.AwardPoints(30);
 		PlayerPrefs.SetInt("LevelComplete_0_1", 3);
 		PlayerPrefs.SetInt("LevelComplete_0_2", 1);
@@ -32,20 +34,36 @@ public class ServicesTests : GameTest
 		Assert.True(Logged("cloud: slot 0 saved"));
 
 		Device("b");
+		GameServicesBase.signInGames();
+		Frames(1);
+		Assert.Equal(30, LevelSelection.coins_manager.GetPoints());
+		Assert.Equal(new[] { 3, 1 }, new[] { Level(1), Level(2) });
 		LevelSelection.coins_manager.AwardPoints(20);
 		PlayerPrefs.SetInt("LevelComplete_0_2", 2);
+		GameServicesTrain.saveCloudDataGames();
+
+		Device("a");
+		PlayerPrefs.SetInt("LevelComplete_0_1", 4);
 		GameServicesTrain.saveCloudDataGames();
 		Frames(1);
 		Assert.True(Logged("cloud: conflict on slot 0"));
 		Assert.Equal(50, LevelSelection.coins_manager.GetPoints());
-		Assert.Equal(new[] { 3, 2 }, new[] { Level(1), Level(2) });
+		Assert.Equal(new[] { 4, 2 }, new[] { Level(1), Level(2) });
 
-		Device("a");
-		PlayerPrefs.SetInt("LevelComplete_0_1", 4);
+		Device("b");
+		PlayerPrefs.SetInt("LevelComplete_0_2", 5);
 		GameServicesTrain.loadCloudDataGames();
 		Frames(1);
 		Assert.Equal(50, LevelSelection.coins_manager.GetPoints());
-		Assert.Equal(new[] { 4, 2 }, new[] { Level(1), Level(2) });
+		Assert.Equal(new[] { 4, 5 }, new[] { Level(1), Level(2) });
+
+		Device("e");
+		Log.Clear();
+		GameServicesTrain.saveCloudDataGames();
+		GameServicesTrain.loadCloudDataGames();
+		Frames(1);
+		Assert.Equal(new[] { "games: not signed in", "games: not signed in" }, Log.Where(line => line.StartsWith("games:") || line.StartsWith("cloud:")));
+		Assert.Equal(0, Level(1));
 	}
 
 	[Fact]

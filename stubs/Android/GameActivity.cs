@@ -32,6 +32,8 @@ namespace com.unity3d.player
 		{
 			SetValue(DevicePath, "signed_in", "1");
 			EngineHost.Log("games: signed in as " + PLAYER_NAME);
+			// As on the device, the signed-in player's save is loaded and handed to the game.
+			loadCloudDataGames(getDefaultKeyGames());
 		}
 
 		public void signOutGames()
@@ -251,6 +253,8 @@ namespace com.unity3d.player
 
 		public void loadCloudDataGames(int key)
 		{
+			if (!CheckSignedIn())
+				return;
 			string data = File.Exists(SlotPath(key)) ? File.ReadAllText(SlotPath(key)) : string.Empty;
 			WriteFile(SeenPath(key), data);
 			UnityPlayer.UnitySendMessage(SERVICES_OBJECT, "loadCallbackCloudSaveGames", data);
@@ -260,6 +264,8 @@ namespace com.unity3d.player
 		// conflict: the game gets "mine#theirs" and answers with resolveConflictCloudDataGames.
 		public void saveCloudDataGames(int key, string data)
 		{
+			if (!CheckSignedIn())
+				return;
 			string theirs = File.Exists(SlotPath(key)) ? File.ReadAllText(SlotPath(key)) : null;
 			string seen = File.Exists(SeenPath(key)) ? File.ReadAllText(SeenPath(key)) : null;
 			if (theirs != null && theirs != seen && theirs != data)
@@ -273,6 +279,8 @@ namespace com.unity3d.player
 
 		public void resolveConflictCloudDataGames(int key, string merged)
 		{
+			if (!CheckSignedIn())
+				return;
 			StoreSlot(key, merged);
 		}
 

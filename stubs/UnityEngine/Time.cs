@@ -5,7 +5,8 @@ namespace UnityEngine
     {
         private const double step = 1.0 / 30;
         private static double now;
-        private static double realtime;
+        // The engine's clock is past 0 when scripts first run.
+        private static double realtime = step;
 
         public static float timeScale = 1;
         public static float deltaTime = (float)step;
@@ -30,7 +31,7 @@ namespace UnityEngine
         internal static void Reset()
         {
             now = 0;
-            realtime = 0;
+            realtime = step;
             timeScale = 1;
             deltaTime = (float)step;
         }
