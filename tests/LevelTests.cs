@@ -309,9 +309,14 @@ public class LevelTests : GameTest
 	[Fact]
 	public void ALossSaysTryAgainWithItsCause()
 	{
+		ToMainMenu();
+		Click("games_controller_green");
 		Run(0, 2);
+		Wait(1);
+		Assert.False(Logged(Logros.no_passengers));
 		Arrive(World.minClicks, false);
 		Assert.True(Shows("Try again") && Shows("Some passengers did not get to their station."));
+		Assert.Single(Log, line => line == "games: achievement " + Logros.no_passengers + " unlocked");
 		Assert.Equal(0, Pref("LevelComplete_0_2"));
 
 		Replay();
@@ -322,10 +327,11 @@ public class LevelTests : GameTest
 		Arrive(World.minClicks, false);
 		Assert.True(Shows("Not enough gold was collected."));
 
-		Run(0, 4);
+		Run(0, 5);
 		GameObject.Find("Train1").GetComponent<TrainMovement>().finalizado = true;
 		Wait(1);
 		Assert.True(Shows("Try again"));
+		Assert.False(Shows("Some passengers did not get to their station."));
 		Assert.Equal(3, Pref("fallos"));
 	}
 

@@ -26,9 +26,16 @@ public class PartsTests : GameTest
 		gui.gui_controller = go.AddComponent<LoggingMenu>();
 		DefaultGUI.GUIObject info = Element("info", DefaultGUI.GUIObjectType.Label, TextAnchor.UpperLeft, "panel", 12, 12, 120, 36);
 		info.clickable = true;
+		// A scroll box in the upper part of the screen (50 to 230), its row drawn inside it.
+		DefaultGUI.GUIObject list = Element("list", DefaultGUI.GUIObjectType.VerticalScrollBox, TextAnchor.UpperLeft, null, 0, 0, 0, 0);
+		list.scrollbox_padding = new RectOffset(0, 0, 60, 300);
+		list.scrollbox_height = 1000;
+		list.isScrollable = true;
+		DefaultGUI.GUIObject row = Element("row", DefaultGUI.GUIObjectType.Label, TextAnchor.LowerLeft, null, 0, 0, 120, 36);
+		row.scrollbox_parent = "list";
 		gui.scene_objects = new System.Collections.Generic.List<DefaultGUI.GUIObject> {
 			Element("panel", DefaultGUI.GUIObjectType.Box, TextAnchor.MiddleCenter, null, 0, 0, 480, 288),
-			Element("ok", DefaultGUI.GUIObjectType.Button, TextAnchor.LowerRight, "panel", 24, 24, 120, 60), info };
+			Element("ok", DefaultGUI.GUIObjectType.Button, TextAnchor.LowerRight, "panel", 24, 24, 120, 60), info, list, row };
 		Frames(2);
 		Assert.True(Logged("Obj!awake"));
 		Assert.Contains("Label 200,120,400,240 \"panel\" tex=- a=1.00", Gui);
@@ -40,6 +47,10 @@ public class PartsTests : GameTest
 		EngineHost.Click(260, 335);
 		Assert.True(Logged("aux Obj!info"));
 		Assert.Single(Log, line => line.Contains("!ok"));
+
+		Assert.Contains("Label 0,50,100,30 \"row\" tex=- a=1.00", Gui);
+		EngineHost.Drag(400, 200, 400, 100);
+		Assert.Contains("Label 0,-50,100,30 \"row\" tex=- a=1.00", Gui);
 	}
 
 	[Fact]

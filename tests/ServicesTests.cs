@@ -214,15 +214,16 @@ public class ServicesTests : GameTest
 		using (HttpListener server = Serve(out string url, (n, request) =>
 		{
 			seen.Enqueue(request.Url.AbsolutePath + " " + request.Headers["Cookie"]);
-			return request.Url.AbsolutePath == "/fail" ? (500, null, "") : (200, "id=" + n, "page" + n);
+			return request.Url.AbsolutePath == "/fail" ? (500, null, "") : (200, n == 0 ? null : "session=s" + n, "page" + n);
 		}))
 		{
 			Assert.Equal("page0", HTTPRequest.getResponse(url + "text"));
 			Assert.Equal("page1", HTTPRequest.getResponse(url + "text"));
 			HTTPRequest.getResponse(url + "text");
-			Assert.Equal(new[] { "/text ", "/text id=0", "/text id=0" }, seen.ToArray());
+			HTTPRequest.getResponse(url + "text");
+			Assert.Equal(new[] { "/text ", "/text ", "/text session=s1", "/text session=s1" }, seen.ToArray());
 
-			Assert.Equal("page3", Encoding.UTF8.GetString(HTTPRequest.getResponseBytes(url + "bytes")));
+			Assert.Equal("page4", Encoding.UTF8.GetString(HTTPRequest.getResponseBytes(url + "bytes")));
 			Assert.Null(HTTPRequest.getResponseBytes(url + "fail"));
 			Assert.Equal(3, seen.Count(line => line.StartsWith("/fail")));
 		}

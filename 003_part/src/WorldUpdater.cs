@@ -606,14 +606,9 @@ public class WorldUpdater : MonoBehaviour
 			total_passengers += passengers_earned[i];
 			
 			if(targetPassengers[i] > 0) if(passengers_earned[i] < targetPassengers[i]) {
-				error_cause = "MISSING_PASSENGERS";
 				passengers_missing = false;
 			}
 		}
-			
-		// This achievement is given when a passenger target is missed and no passengers were
-		// collected at all.
-		if(!passengers_missing && total_passengers == 0) Logros.setLogro(Logros.no_passengers);
 		
 		if(carFailed)
 		{
@@ -637,6 +632,9 @@ public class WorldUpdater : MonoBehaviour
 				}else
 				{
 					error_cause = "MISSING_PASSENGERS";
+					// This achievement is given when a passenger target is missed and no passengers
+					// were collected at all.
+					if(total_passengers == 0) Logros.setLogro(Logros.no_passengers);
 					return 1;
 				}
 			}

@@ -477,8 +477,8 @@ public class DefaultGUI : MonoBehaviour {
 					if (Input.GetMouseButtonDown (0)) {
 						if (Input.mousePosition.x > rect.x) {
 							if (Input.mousePosition.x < (rect.x + rect.width)) {
-								if (Input.mousePosition.y > rect.y) {
-									if (Input.mousePosition.y < (rect.y + rect.height)) {
+								if ((Screen.height - Input.mousePosition.y) > rect.y) {
+									if ((Screen.height - Input.mousePosition.y) < (rect.y + rect.height)) {
 										scrolling = true ;
 										scrollStart = Input.mousePosition.y - scrollPositionY.y ;
 									}

@@ -89,10 +89,10 @@ public class HTTPRequest
 			httpWReq.Timeout = 20000;
 			// Only the first Set-Cookie seen is kept and replayed on every later call for the life
 			// of the process.
-			if(cookie != null)
+			if(!string.IsNullOrEmpty(cookie))
 				httpWReq.Headers.Add("Cookie: " + cookie);
 			HttpWebResponse response = (HttpWebResponse)httpWReq.GetResponse();
-			if(cookie == null)
+			if(string.IsNullOrEmpty(cookie))
 				cookie = response.GetResponseHeader("Set-Cookie");
 			StreamReader reader = new StreamReader( response.GetResponseStream() );
 			string retorno = reader.ReadToEnd();
