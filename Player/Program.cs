@@ -86,7 +86,9 @@ public static class Program
 	}
 
 	// PATH is Object.Component.field (a member of that component of the named object) or
-	// Class.staticField (a static member of a class of the game); VALUE null reads it.
+	// Class.staticField (a static member of a class of the game); VALUE null reads it. As the
+	// inspector and the scenes' scripts do, a VALUE is set only on a component or a game script's
+	// static field: the other classes, such as the edition in GlobalData, stay as built.
 	static void Member(string path, string value)
 	{
 		string[] p = path.Split('.');
@@ -100,6 +102,8 @@ public static class Program
 			if(target != null) type = target.GetType();
 		}
 		else if(p.Length == 2) type = typeof(MainMenu).Assembly.GetType(p[0]);
+
+		if(value != null && target == null && type != null && !typeof(MonoBehaviour).IsAssignableFrom(type)) type = null;
 
 		string name = p[p.Length - 1];
 		BindingFlags flags = BindingFlags.Public | BindingFlags.FlattenHierarchy | (target != null ? BindingFlags.Instance : BindingFlags.Static);

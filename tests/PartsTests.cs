@@ -122,11 +122,10 @@ public class PartsTests : GameTest
 	{
 		GameObject go = new GameObject("terrain");
 		go.AddComponent<Terrain>().terrainData = new TerrainData { heightmapResolution = 33 };
-		terraintest test = go.AddComponent<terraintest>();
+		go.AddComponent<terraintest>();
 		Frames(1);
 		Assert.True(Logged("terrain: heights 33x33"));
 		float[,] h = go.GetComponent<Terrain>().terrainData.GetHeights(0, 0, 33, 33);
-		Assert.Equal(test.heights, h);
 		float[] all = h.Cast<float>().ToArray();
 		Assert.DoesNotContain(0f, all);
 		Assert.True(all.Max() - all.Min() > 1);

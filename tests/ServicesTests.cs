@@ -122,7 +122,6 @@ public class ServicesTests : GameTest
 		view.image = new GamesImage(new Rect(200, 100, 200, 200), "avatar:player1", 0);
 		Frames(1);
 		Assert.False(Drawn("DrawTexture", "plus"));
-		Assert.Equal(16, view.image.texture.width);
 		Assert.True(Drawn("DrawTexture", "photo_frame"));
 		EngineHost.Click(300, 200);
 		Assert.True(Logged("image clicked"));

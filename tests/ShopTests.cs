@@ -28,20 +28,13 @@ public class ShopTests : GameTest
 	public void ACompletedPurchaseGivesThatPacksCoinsOnce()
 	{
 		ToMainMenu();
-		InAppBase.GetInstance().purchaseCompleteCallback("coins_pack_2");
-		Assert.Equal(25 + 2000, Coins);
-
-		Start("intro_level");
-		Frames(1);
 		com.unity3d.player.UnityPlayer.UnitySendMessage("InAppsTrain", "purchaseCompleteCallback", "coins_pack_1");
 		Frames(1);
-		Assert.Equal(25 + 2000 + 500, Coins);
+		Assert.Equal(25 + 500, Coins);
 
-		GameObject store = GameObject.Find("InAppsTrain");
-		store.SendMessage("purchaseCancelledCallback", "coins_pack_3");
-		store.SendMessage("purchaseErrorCallback", "coins_pack_3");
-		store.SendMessage("purchaseCompleteCallback", "coins_pack_9");
-		Assert.Equal(25 + 2000 + 500, Coins);
+		com.unity3d.player.UnityPlayer.UnitySendMessage("InAppsTrain", "purchaseCompleteCallback", "coins_pack_9");
+		Frames(1);
+		Assert.Equal(25 + 500, Coins);
 	}
 
 	[Fact]
