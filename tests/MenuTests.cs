@@ -38,9 +38,13 @@ public class MenuTests : GameTest
 	{
 		ToMainMenu();
 		Wait(1);
+		// The key stays down for a few frames: the dialog is asked, not passed.
+		Key(KeyCode.Escape);
+		Key(KeyCode.Escape);
 		Key(KeyCode.Escape);
 		Frames(1);
 		Assert.True(Shows(LeaveGame));
+		Assert.False(EngineHost.QuitRequested);
 		Click("no");
 		Frames(1);
 		Assert.False(Shows(LeaveGame));
@@ -196,6 +200,16 @@ public class MenuTests : GameTest
 		Pick(7);
 		Assert.True(Shows("You need 3 stars from this era to play this level."));
 		Assert.Equal("intro_level", Application.loadedLevelName);
+
+		// Past the unlocked levels a player short of coins goes to the coin screen, whose unlock
+		// button returns to this era's grid.
+		LevelSelection.LevelsUnlocked = new[] { 8, 12, 12, 12, 12, 12, 12 };
+		Click("next");
+		Pick(9);
+		Click("unlock_era");
+		Wait(1);
+		Assert.Equal(0, MainMenu.currentWorld);
+		Assert.Equal(12, Grid().Count);
 	}
 
 	[Fact]

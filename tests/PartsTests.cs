@@ -51,6 +51,11 @@ public class PartsTests : GameTest
 		Assert.Contains("Label 0,50,100,30 \"row\" tex=- a=1.00", Gui);
 		EngineHost.Drag(400, 200, 400, 100);
 		Assert.Contains("Label 0,-50,100,30 \"row\" tex=- a=1.00", Gui);
+
+		// A hidden scroll box begins no scroll view, so none is ended for it.
+		list.visible = false;
+		Frames(1);
+		Assert.False(Logged("gui error"));
 	}
 
 	[Fact]
@@ -128,7 +133,9 @@ public class PartsTests : GameTest
 		float[,] h = go.GetComponent<Terrain>().terrainData.GetHeights(0, 0, 33, 33);
 		float[] all = h.Cast<float>().ToArray();
 		Assert.DoesNotContain(0f, all);
-		Assert.True(all.Max() - all.Min() > 1);
+		Assert.True(all.Max() > all.Min());
+		// The corners seed the fractal in the engine's height range, 0 to 1.
+		Assert.All(new[] { h[0, 0], h[0, 32], h[32, 0], h[32, 32] }, corner => Assert.InRange(corner, 0f, 1f));
 	}
 
 	[Fact]

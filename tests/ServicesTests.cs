@@ -57,6 +57,18 @@ public class ServicesTests : GameTest
 		Assert.Equal(50, LevelSelection.coins_manager.GetPoints());
 		Assert.Equal(new[] { 4, 5 }, new[] { Level(1), Level(2) });
 
+		// A conflict on another slot merges both states and answers on that slot alone.
+		string slot0 = File.ReadAllText(Path.Combine(Dir, "cloud", "slot0.txt"));
+		com.unity3d.player.UnityPlayer.UnitySendMessage("GameServicesTrain", "resolveConflictCloudSaveGamesSelector", "1)0_3:2|#coins:c>7,|0_4:3|");
+		Frames(1);
+		Assert.Equal(57, LevelSelection.coins_manager.GetPoints());
+		Assert.Equal(new[] { 2, 3 }, new[] { Level(3), Level(4) });
+		Assert.Contains("0_4:3|", File.ReadAllText(Path.Combine(Dir, "cloud", "slot1.txt")));
+		Assert.Equal(slot0, File.ReadAllText(Path.Combine(Dir, "cloud", "slot0.txt")));
+		com.unity3d.player.UnityPlayer.UnitySendMessage("GameServicesTrain", "loadCallbackCloudSaveGamesSelector", "1)0_5:4|");
+		Frames(1);
+		Assert.Equal(4, Level(5));
+
 		Device("e");
 		Log.Clear();
 		GameServicesTrain.saveCloudDataGames();

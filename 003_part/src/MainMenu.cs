@@ -122,6 +122,7 @@ public partial class MainMenu : MonoBehaviour
     private bool alerta_buttons;
     private bool alerta_result;
     private bool alerta_waiting;
+    private float alerta_time_start;
     private bool alerta_join_google;
     private bool all_black;
     private bool waiting_result;
@@ -129,7 +130,8 @@ public partial class MainMenu : MonoBehaviour
     private static bool show_preview_full;
     [NonSerialized]
     public static bool world_unlocked;
-    private int world_selected_to_purchase = -1;
+    [NonSerialized]
+    private static int world_selected_to_purchase = -1;
     [NonSerialized]
     private static bool promo_shown;
     private Texture txtBanner;
@@ -522,14 +524,16 @@ public partial class MainMenu : MonoBehaviour
                 if ((Time.realtimeSinceStartup - MainMenu.time_start > 1))
                 {
                     // The first back press on the title screens asks for confirmation. A second
-                    // press while that dialog is still up quits without waiting for an answer.
+                    // press, a second later, while that dialog is still up quits without waiting
+                    // for an answer.
                     if (!alerta_visible)
                     {
                         createAlerta(LocaleManager.getLiteral("LEAVE_GAME"));
                         alerta_buttons = true;
                         waiting_result = true;
+                        alerta_time_start = Time.realtimeSinceStartup;
                     }
-                    else
+                    else if (Time.realtimeSinceStartup - alerta_time_start > 1)
                     {
                         Application.Quit();
                     }
@@ -1597,7 +1601,7 @@ public partial class MainMenu : MonoBehaviour
             {
                 // Levels at or past LevelsUnlocked are drawn at half alpha. A tap offers an era
                 // unlock for coins, or sends the player to the coin screen (state 7) when the
-                // balance is not above the price.
+                // balance is below the price.
                 var prevcolor = GUI.color;
                 GUI.color = new Color(1, 1, 1, 0.5f*prevcolor.a);
 
@@ -1610,7 +1614,7 @@ public partial class MainMenu : MonoBehaviour
                     if ((Application.platform == RuntimePlatform.Android) ||
                         (Application.platform == RuntimePlatform.IPhonePlayer))
                     {
-                        if (LevelSelection.coins_manager.GetPoints() > LevelSelection.era_unlock_price)
+                        if (LevelSelection.coins_manager.GetPoints() >= LevelSelection.era_unlock_price)
                         {
                             alerta_buttons = true;
                             alerta_waiting = true;
@@ -1950,7 +1954,8 @@ public partial class MainMenu : MonoBehaviour
                         // Otherwise the carousel reopens on the next world with its unlock fade,
                         // as long as that world has levels.
                         MainMenu.currentWorld++;
-                        scrollDest = (1 - MainMenu.currentWorld)*(bw_w + bm);
+                        lastCw = -MainMenu.currentWorld;
+                        scrollDest = lastCw*(bw_w + bm);
                         MainMenu.unlocking_level = MainMenu.currentWorld;
                         MainMenu.time_start = Time.realtimeSinceStartup;
                     }
@@ -2112,7 +2117,7 @@ public partial class MainMenu : MonoBehaviour
             // Leaving the offer jumps the carousel to the current era, then animates one card
             // right to the following era and plays its unlock fade.
             scrollOffset = -(MainMenu.currentWorld)*(bw_w + bm);
-            scrollCurrent = -(MainMenu.currentWorld)*(bw_w + bm);
+            scrollCurrent = 0;
             MainMenu.currentWorld++;
             scrollDest = -(MainMenu.currentWorld)*(bw_w + bm);
             MainMenu.unlocking_level = MainMenu.currentWorld;

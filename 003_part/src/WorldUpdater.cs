@@ -1668,8 +1668,7 @@ public class WorldUpdater : MonoBehaviour
 	public void OnApplicationPause()
 	{
 		// Leaving the app mid-level pauses it, unless the focus was lost to a resume interstitial.
-		// That flag is cleared only inside this branch, so while it is set, later pauses are
-		// skipped too.
+		// That flag is cleared when the focus comes back.
 		if(state==1 && !is_interstitial_pause) { // In process
 			is_interstitial_pause = false;
 			Time.timeScale = 0f;
@@ -1682,6 +1681,7 @@ public class WorldUpdater : MonoBehaviour
 	{
 		// When focus comes back with a pending action, the deferred next-level or restart runs.
 		if(foc && onCloseInterstitial!=string.Empty) interstitialDidHid();
+		if(foc) is_interstitial_pause = false;
 	}
 	
 	public void interstitialDidShow()

@@ -21,10 +21,10 @@ public void Start () {
 	heights = terrain.terrainData.GetHeights(0,0,largura,altura);
 	
 	// sets the corner heights
-	heights[0,0]			= UnityEngine.Random.Range(0.0f,1.0f)*10;
-	heights[0,altura-1] 	= UnityEngine.Random.Range(0.0f,1.0f)*10;
-	heights[largura-1,0] 	= UnityEngine.Random.Range(0.0f,1.0f)*10;
-	heights[largura-1,altura-1] = UnityEngine.Random.Range(0.0f,1.0f)*10;
+	heights[0,0]			= UnityEngine.Random.Range(0.0f,1.0f);
+	heights[0,altura-1] 	= UnityEngine.Random.Range(0.0f,1.0f);
+	heights[largura-1,0] 	= UnityEngine.Random.Range(0.0f,1.0f);
+	heights[largura-1,altura-1] = UnityEngine.Random.Range(0.0f,1.0f);
 	
 	calculatePoint( 0, 0, largura-1, altura-1, 0);
 		

@@ -305,7 +305,7 @@ public class DefaultGUI : MonoBehaviour {
 					}
 				} else if (growing) {
 					scale = 1.0f + (scale_final -1.0f) * (Time.realtimeSinceStartup - grow_time_start) / grow_time_total ;
-					if (scale >= scale_final) {
+					if (Time.realtimeSinceStartup - grow_time_start >= grow_time_total) {
 						scale = scale_final ;
 						growing = false ;
 					}
@@ -354,6 +354,7 @@ public class DefaultGUI : MonoBehaviour {
 							alpha = 0 ;
 							visible = false ;
 							fading = false ;
+							GUI.matrix = Matrix4x4.identity ;
 							return ;
 						}
 						c.a = alpha ;
@@ -804,7 +805,7 @@ public class DefaultGUI : MonoBehaviour {
 
 				obj.draw() ;
 
-				if (obj.type == GUIObjectType.VerticalScrollBox) {
+				if (obj.type == GUIObjectType.VerticalScrollBox && obj.visible) {
 					scrolling = true ;
 					prev_scroll_parent = obj.name ;
 				}

@@ -149,11 +149,12 @@ public class GameServicesTrain : GameServices
 
 	public void loadCallbackCloudSaveGamesSelector(string dataString)
 	{
-		// Expects "key)payload"; the key is parsed and the payload split off, and int.Parse throws
-		// if the prefix is not a number.
+		// Expects "key)payload"; the key is parsed and the payload split off and loaded, and
+		// int.Parse throws if the prefix is not a number.
 		string[] parts = dataString.Split(")"[0]);
 		int key = int.Parse(parts[0]);
 		dataString = parts[1];
+		decodeAppState(dataString);
 	}
 
 	public void resolveConflictCloudSaveGames(string dataString)
@@ -231,7 +232,10 @@ public class GameServicesTrain : GameServices
 			fraction1 = parts[0].Split(appStateSeparator[0]);
 		if(parts[1] != null)
 			fraction2 = parts[1].Split(appStateSeparator[0]);
-		resolveConflictCloudDataGames(encodeAppState(key));
+		// Both states merge in as loads do, and the merged state answers this key's conflict.
+		decodeAppState(parts[0]);
+		decodeAppState(parts[1]);
+		resolveConflictCloudDataGames(key, encodeAppState(key));
 	}
 
 	// METHODS FOR CLOUD SAVE

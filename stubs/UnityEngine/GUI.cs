@@ -134,6 +134,11 @@ namespace UnityEngine
                 clips.Pop();
                 offsets.Pop();
             }
+            else
+            {
+                // The engine reports an unbalanced GUI clip stack as an error.
+                EngineHost.Log("gui error: a scroll view or window ended that was never begun");
+            }
         }
 
         private static Texture Background(GUIStyle style)
