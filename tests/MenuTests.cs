@@ -116,6 +116,20 @@ public class MenuTests : GameTest
 		Wait(1);
 		Assert.True(Drawn("Button", "playbg"));
 		Assert.False(Drawn("Button", "world1"));
+
+		// Back from a grid, one tap on the centred era opens it again.
+		for (int era = 0; era < 5; era++)
+			PlayerPrefs.SetInt("LevelComplete_" + era + "_12", 4);
+		Start("intro_level");
+		Wait(1);
+		OpenEra(5);
+		Click("back");
+		Wait(1);
+		Assert.Equal(5, EraInTheMiddle());
+		Click("world6");
+		Wait(1);
+		Assert.Equal(5, MainMenu.currentWorld);
+		Assert.True(Shows("You have 0"));
 	}
 
 	[Fact]

@@ -1474,8 +1474,9 @@ public partial class MainMenu : MonoBehaviour
 
         bw = Screen.width*0.15f;
         bh = bw*tex_level_complete.height/tex_level_complete.width;
-        // bm is static and shared with the carousel spacing, so after this runs the card step
-        // becomes bw_w + width*0.005.
+        // bm is static and is also the carousel's card gap, so it is given back once the grid is
+        // drawn.
+        var carousel_bm = bm;
         bm = Screen.width*0.005f;
         bm2 = (Screen.width - (6*bw) - (5*bm))/2;
         bm3 = (Screen.height - (4*bh) - (3*bm))/2;
@@ -1763,6 +1764,8 @@ public partial class MainMenu : MonoBehaviour
                     loadLevel();
             }
         }
+
+        bm = carousel_bm;
     }
 
     /// <summary>
