@@ -173,7 +173,7 @@ public partial class MainMenu : MonoBehaviour
     [NonSerialized]
     private static int unlocking_level = -1;
     [NonSerialized]
-    private static bool fistTime = true;
+    private static bool firstTime = true;
     [NonSerialized]
     public static TextAnchor default_anchor = TextAnchor.MiddleCenter;
     [NonSerialized]
@@ -452,9 +452,9 @@ public partial class MainMenu : MonoBehaviour
 
         int executions = PlayerPrefs.GetInt("NumExecutions", 0);
 
-        // fistTime is static, so this block runs once per process and not on every return to the
+        // firstTime is static, so this block runs once per process and not on every return to the
         // menu.
-        if (MainMenu.fistTime)
+        if (MainMenu.firstTime)
         {
             LevelSelection.coins_manager = new PointsManager("<points-key>", "PendingUpdate");
             GlobalData.notGeniune = !checkGenuineVersion();
@@ -468,7 +468,7 @@ public partial class MainMenu : MonoBehaviour
             Notifications.createNotification(LocaleManager.getLiteral("TRAIN_CRISIS"),
                 LocaleManager.getLiteral("NOTIFICATION_7DAYS"), 7*1000*24*60*60, "notification_periodic_7days_train");
 
-            MainMenu.fistTime = false;
+            MainMenu.firstTime = false;
         }
 
         // This shift comes last so the game-services button computed above stays anchored to the
@@ -1354,13 +1354,13 @@ public partial class MainMenu : MonoBehaviour
             // An era opens only once the last level of the previous era with levels has a
             // LevelComplete entry above zero. Eras with zero levels are skipped when looking back.
             // The first era is always open.
-            var placticket = 1;
+            var prevEraComplete = 1;
             if (i > 0)
             {
                 var j = i - 1;
                 while (LevelSelection.LevelCount[j] == 0)
                     j--;
-                placticket = PlayerPrefs.GetInt("LevelComplete_" + j + "_" + LevelSelection.LevelCount[j], 0);
+                prevEraComplete = PlayerPrefs.GetInt("LevelComplete_" + j + "_" + LevelSelection.LevelCount[j], 0);
             }
 
             r = new Rect(rx*(bm + bw) + scrollPos, (Screen.height - bh)/2 - (bh*0.15f), bw, bh);
@@ -1373,7 +1373,7 @@ public partial class MainMenu : MonoBehaviour
                 {
                     if (LevelSelection.LevelCount[i] > 0)
                     {
-                        if (placticket > 0)
+                        if (prevEraComplete > 0)
                         {
                             AudioSource.PlayClipAtPoint(click_clip, transform.position);
                             MainMenu.currentWorld = i;
@@ -1412,7 +1412,7 @@ public partial class MainMenu : MonoBehaviour
                 GUI.DrawTexture(rect_levels, tex_new_levels);
             }
 
-            if ((i > 0) && (placticket == 0))
+            if ((i > 0) && (prevEraComplete == 0))
             {
                 r = new Rect(r.x + (r.width*0.6f), r.y, 0.5f*tex_candau.width*bh/tex_candau.height, 0.5f*bh);
                 GUI.DrawTexture(r, tex_candau);
@@ -1423,10 +1423,10 @@ public partial class MainMenu : MonoBehaviour
                 // second after time_start, then clears unlocking_level.
                 if (MainMenu.unlocking_level == i)
                 {
-                    var timeize = Time.realtimeSinceStartup - MainMenu.time_start;
-                    if (timeize < 1)
+                    var elapsed = Time.realtimeSinceStartup - MainMenu.time_start;
+                    if (elapsed < 1)
                     {
-                        GUI.color = new Color(1, 1, 1, (1 - (timeize/1))*alpha);
+                        GUI.color = new Color(1, 1, 1, (1 - (elapsed/1))*alpha);
                         r = new Rect(i*(bm + bw) + ((bw - bh)/2) + scrollPos, (Screen.height - bh)/2,
                             0.5f*tex_candau.width*bh/tex_candau.height, 0.5f*bh);
                         GUI.DrawTexture(r, tex_candau);
@@ -1716,13 +1716,13 @@ public partial class MainMenu : MonoBehaviour
         // frames.
         if (next_level > 0)
         {
-            var timeus = Time.realtimeSinceStartup - next_level_time;
-            if (timeus < 1)
+            var elapsed = Time.realtimeSinceStartup - next_level_time;
+            if (elapsed < 1)
             {
                 all_black = false;
                 if (audio_active == 1)
-                    AudioListener.volume = 1 - timeus;
-                GUI.color = new Color(0, 0, 0, timeus);
+                    AudioListener.volume = 1 - elapsed;
+                GUI.color = new Color(0, 0, 0, elapsed);
             }
             else
             {

@@ -33,9 +33,9 @@ public class WorldUpdater : MonoBehaviour
 	
 	[HideInInspector] public bool finish = false;		// Is the level finished?
 	[HideInInspector] public int finish_result=0;		// 1 is failed, 2 is done
-	GameObject[] respawns;
+	GameObject[] trains;
 	
-	GameObject[] respawns_cars;
+	GameObject[] cars;
 	
 	GameObject txt;
 	
@@ -337,7 +337,7 @@ public class WorldUpdater : MonoBehaviour
 		rect_next = new Rect(Screen.width/2-h*0.75f/2, Screen.height*0.58f,h*0.75f,h*0.75f);
 		
 		// Search carts in the scene dinamically
-		respawns = GameObject.FindGameObjectsWithTag("Player");
+		trains = GameObject.FindGameObjectsWithTag("Player");
 		
 		// The label that will be shown telling the player that he has won
 		txt = GameObject.Find("wintext");
@@ -347,15 +347,15 @@ public class WorldUpdater : MonoBehaviour
 		hay_fantasmas = false;
 		// A train whose color is 0 is treated as a ghost train. Its presence is what enables the
 		// remove-ghosts purchase.
-		foreach(GameObject respawn in respawns) {
-			TrainMovement t = respawn.GetComponent<TrainMovement>();
+		foreach(GameObject train in trains) {
+			TrainMovement t = train.GetComponent<TrainMovement>();
 			if(t.color == 0) hay_fantasmas = true;
 		}
 		
 		// We check if we need the cars button
-		respawns_cars = GameObject.FindGameObjectsWithTag("car");
+		cars = GameObject.FindGameObjectsWithTag("car");
 		
-		if(respawns_cars.Length > 0) hay_coches = true;
+		if(cars.Length > 0) hay_coches = true;
 
 		float px = 0.62f;
 
@@ -578,25 +578,25 @@ public class WorldUpdater : MonoBehaviour
 		bool allFinalized = true; // finish only if all the trains finalize
 		bool carFailed = false; // finish inmediately if a car failed
 		
-		// Despite its name, this flag is true when every passenger target is met. It becomes false
-		// as soon as any wagon color with a positive target is short.
-		bool passengers_missing = true;
+		// True when every passenger target is met. It becomes false as soon as any wagon color with
+		// a positive target is short.
+		bool passengers_met = true;
 				
 		int i;
-		foreach(GameObject respawn in respawns)
+		foreach(GameObject train in trains)
 		{
-			TrainMovement t = respawn.GetComponent<TrainMovement>() as TrainMovement; // Search for the train or wagon component
+			TrainMovement t = train.GetComponent<TrainMovement>(); // Search for the train or wagon component
 			
 			if(t.color > 0 && !t.is_wagon && !t.finalizado) allFinalized = false;
 			
 			if(!t.is_wagon && t.finalizado && !t.finalizado_ok) {
-				goToTrain(respawn);
+				goToTrain(train);
 				carFailed = true;
 			}
 			
 			// A train that has been derailed for 3 or more time units counts as a failure.
 			if(t.descarrilado == 1) if(t.tiempo_descarrilado >= 3) {
-			goToTrain(respawn);
+			goToTrain(train);
 				carFailed = true;
 			}
 		}
@@ -606,7 +606,7 @@ public class WorldUpdater : MonoBehaviour
 			total_passengers += passengers_earned[i];
 			
 			if(targetPassengers[i] > 0) if(passengers_earned[i] < targetPassengers[i]) {
-				passengers_missing = false;
+				passengers_met = false;
 			}
 		}
 		
@@ -627,7 +627,7 @@ public class WorldUpdater : MonoBehaviour
 			{
 				if(gold_earned > targetMoney) Logros.setLogro(Logros.too_much_gold);
 			
-				if(passengers_missing){
+				if(passengers_met){
 					return 2;
 				}else
 				{
@@ -657,10 +657,10 @@ public class WorldUpdater : MonoBehaviour
 				
 	/// <summary>
 	/// Returns 0 when not clicked, 1 when the cost was paid from coins, and 2 when coins were
-	/// short, in which case the coin shop is opened. Despite its name, passing true for enabled
-	/// greys the button out; it marks a helper that is already active or already bought.
+	/// short, in which case the coin shop is opened. Passing true for disabled greys the button
+	/// out; it marks a helper that is already active or already bought.
 	/// </summary>
-	public int showButtonIAP(Rect rect, string label, int cost, bool enabled)
+	public int showButtonIAP(Rect rect, string label, int cost, bool disabled)
 	{
 		if(GlobalData.isChinos) return 0;
 		int res = 0;
@@ -668,7 +668,7 @@ public class WorldUpdater : MonoBehaviour
 		
 		// GUI.enabled is global IMGUI state. It must be restored to true afterwards, which is done
 		// after the label, or every later control stays disabled.
-		if(enabled) GUI.enabled = false;
+		if(disabled) GUI.enabled = false;
 		if(GUI.Button(rect,string.Empty, buttonstyle)) {
 			if(LevelSelection.coins_manager.GetPoints() >= cost) {
 				res = 1;
@@ -686,13 +686,13 @@ public class WorldUpdater : MonoBehaviour
 		return res;
 	}
 	
-	public int showButtonIAP(Rect rect, Texture texture, int cost, bool enabled)
+	public int showButtonIAP(Rect rect, Texture texture, int cost, bool disabled)
 	{
 		if(GlobalData.isChinos) return 0;
 		int res = 0;
 		buttonstyle.normal.background = (Texture2D)texture;
 		
-		if(enabled) GUI.enabled = false;
+		if(disabled) GUI.enabled = false;
 		if(GUI.Button(rect,string.Empty, buttonstyle)) {
 			if(LevelSelection.coins_manager.GetPoints() >= cost) {
 				res = 1;
@@ -717,7 +717,7 @@ public class WorldUpdater : MonoBehaviour
 		int res = 0;
 		buttonstyle.normal.background = (Texture2D)texture;
 		
-		// Here the flag keeps its plain meaning: false disables the button. This method always
+		// Unlike showButtonIAP, false here disables the button. This method always
 		// returns 0, even when clicked. The reward arrives later through the callback, which
 		// grants 1 try.
 		if(enabled == false) GUI.enabled = false;
@@ -792,9 +792,9 @@ public class WorldUpdater : MonoBehaviour
 						if(res==1) {
 							fantasmas_eliminados = true;
 							
-							foreach(GameObject respawn in respawns)
+							foreach(GameObject train in trains)
 							{
-								TrainMovement t = respawn.GetComponent<TrainMovement>() as TrainMovement; // Search for the train or wagon component
+								TrainMovement t = train.GetComponent<TrainMovement>(); // Search for the train or wagon component
 								if(t.color == 0) t.gameObject.SetActive(false);
 							}
 						}
@@ -808,9 +808,9 @@ public class WorldUpdater : MonoBehaviour
 						if(res==1) {
 							coches_eliminados = true;
 							
-							foreach(GameObject respawn in respawns_cars)
+							foreach(GameObject car in cars)
 							{
-								respawn.SetActive(false);
+								car.SetActive(false);
 							}
 						}
 						click = false;
@@ -1700,12 +1700,12 @@ public class WorldUpdater : MonoBehaviour
 	{	
 		GameObject winning_train = null;
 
-		foreach(GameObject respawn in respawns)
+		foreach(GameObject train in trains)
 		{
-			TrainMovement t = respawn.GetComponent<TrainMovement>() as TrainMovement; // Search for the train or wagon component
+			TrainMovement t = train.GetComponent<TrainMovement>(); // Search for the train or wagon component
 
 			if(t.color > 0 && !t.is_wagon && t.finalizado) {
-				winning_train = respawn;
+				winning_train = train;
 				break;
 			}
 		}
