@@ -131,7 +131,7 @@ public class DefaultGUI : MonoBehaviour {
 			/// </summary>
 			public GUIObject clone() {
 
-				GUIObject obj = new GUIObject() {
+				return new GUIObject() {
 					name = this.name,
 					move_up = this.move_up,
 					move_down = this.move_down,
@@ -166,7 +166,6 @@ public class DefaultGUI : MonoBehaviour {
 					featured = this.featured,
 					isScrollable = this.isScrollable,
 				} ;
-				return obj ;
 			}
 
 			/// <summary>
@@ -604,7 +603,6 @@ public class DefaultGUI : MonoBehaviour {
 			/// </summary>
 			public static Rect getRectSize(TextAnchor anchor, float offsetx, float offsety, float w, float h, Rect parent_rect) {
 
-				Rect result ;
 				float x = 0 ;
 				float y = 0 ;
 
@@ -649,8 +647,7 @@ public class DefaultGUI : MonoBehaviour {
 					break ;
 				}
 
-				result = new Rect(x, y, w, h) ;
-				return result ;
+				return new Rect(x, y, w, h) ;
 			}
 			
 		}
@@ -722,8 +719,8 @@ public class DefaultGUI : MonoBehaviour {
 			screen_height = Screen.height - last_height ;
 			full_screen = new Rect(0, 0, Screen.width, screen_height) ;
 
-			float screenratio = (float) Screen.width / (float) Screen.height ;
-			finalw = (float) base_width ;
+			float screenratio = (float) Screen.width / Screen.height ;
+			finalw = base_width ;
 			finalh = finalw / screenratio ;
 
 			// Both factors use the full screen, so the banner shrinks the area but not the scale,

@@ -33,8 +33,7 @@ public abstract class DefaultGUIController : MonoBehaviour {
 			return null ;
 		}
 
-		var el = gui.FindElement(element) ;
-		return el;
+		return gui.FindElement(element) ;
 	}
 
 	public abstract void CustomStart() ;

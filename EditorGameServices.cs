@@ -25,8 +25,7 @@ public class EditorGameServices : GameServicesBase {
 	}
 
 	protected override bool isLoggedNative() {
-		bool res = false ;
-		return res ;
+		return false ;
 	}
 
 	protected override void signInNative() {
@@ -36,13 +35,11 @@ public class EditorGameServices : GameServicesBase {
 	}
 
 	protected override string getShowNameNative() {
-		string res = string.Empty ;
-		return res ;
+		return string.Empty ;
 	}
 
 	protected override string getPlayerIDNative() {
-		string res = string.Empty ;
-		return res ;
+		return string.Empty ;
 	}
 
 	

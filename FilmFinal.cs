@@ -75,7 +75,7 @@ public class FilmFinal : MonoBehaviour
 
 		enviado = false;
 		
-		float rawWidth = ((float)Screen.width)*0.8F;
+		float rawWidth = Screen.width*0.8F;
 		// Keeps the background's aspect ratio at 80% of screen width. The rect is centred on the
 		// origin because OnGUI draws it under a matrix translated to the screen centre.
 		float rawHeight = (rawWidth * background.height) / background.width;
@@ -350,8 +350,7 @@ public class FilmFinal : MonoBehaviour
 	/// </summary>
 	public static void showLabel (float x, float y, float w, float h, float fs, string text)
 	{
-		GUIStyle style=null;
-		style = new GUIStyle ();
+		GUIStyle style = new GUIStyle ();
 		if (GlobalData.isChinos)
 			style.font = (Font)Resources.Load ("Fonts/ARIALUNI");
 		else
@@ -363,7 +362,7 @@ public class FilmFinal : MonoBehaviour
 	
 		float scale = fs / 80F;
 
-		scale = scale * (((float)Screen.width + 0F) / 800);
+		scale = scale * ((Screen.width + 0F) / 800);
 
 		Rect rect = new Rect (x / scale, y / scale, w / scale, h / scale);
 		Matrix4x4 matrixBackup = GUI.matrix;

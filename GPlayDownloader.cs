@@ -100,7 +100,7 @@ public class GPlayDownloader : MonoBehaviour
 
 		float scale = fs / 80F;
 	
-		scale = scale * (((float)Screen.width + 0F) / 800);
+		scale = scale * ((Screen.width + 0F) / 800);
 
 
 		Rect rect = new Rect (x / scale, y / scale, w / scale, h / scale);

@@ -133,7 +133,7 @@ public abstract class GameServicesBase : MonoBehaviour {
 		// Offline, the best of this score and the stored pendingBestScore is saved as one value
 		// for all boards. Online, only val is sent and the stored value is left as it is. Example:
 		// with 500 stored, an offline 300 keeps 500.
-		int bestScore = Mathf.Max(val, PlayerPrefs.GetInt("pendingBestScore", (int)0));
+		int bestScore = Mathf.Max(val, PlayerPrefs.GetInt("pendingBestScore", 0));
 
 		if (!isLoggedGames()) {
 			PlayerPrefs.SetInt("pendingBestScore", bestScore) ;

@@ -15,16 +15,12 @@ public class GameServicesTrain : GameServices
 
 	public static string getShowNameGame()
 	{
-		string val = string.Empty;
-		val = GoogleGameServices.currentActivity.Call<string>("getShowNameGame");
-		return val;
+		return GoogleGameServices.currentActivity.Call<string>("getShowNameGame");
 	}
 
 	public static string getAvatarUrlGame(bool highres)
 	{
-		string val = string.Empty;
-		val = GoogleGameServices.currentActivity.Call<string>("getAvatarUrlGame", highres);
-		return val;
+		return GoogleGameServices.currentActivity.Call<string>("getAvatarUrlGame", highres);
 	}
 	
 	public static string getLeaderboardsDataTopGame()
@@ -80,9 +76,7 @@ public class GameServicesTrain : GameServices
 	
 	public static bool isLoadedImageGame(string location)
 	{
-		bool ret = false;
-		ret = GoogleGameServices.currentActivity.Call<bool>("isLoadedImageGame",location);
-		return ret;
+		return GoogleGameServices.currentActivity.Call<bool>("isLoadedImageGame",location);
 	}
 
 	public static Texture2D getLoadedImageGame(string location)
@@ -118,8 +112,7 @@ public class GameServicesTrain : GameServices
 
 	public static void saveCloudDataGames(int key)
 	{
-		string husk = encodeAppState(key);
-		GoogleGameServices.currentActivity.Call("saveCloudDataGames",key,husk);
+		GoogleGameServices.currentActivity.Call("saveCloudDataGames",key,encodeAppState(key));
 	}
 
 	public static void loadCloudDataGames() 
@@ -226,12 +219,6 @@ public class GameServicesTrain : GameServices
 		int key = int.Parse(parts[0]);
 		dataString = parts[1];
 		parts = dataString.Split("#"[0]);
-		string[] fraction1 = new string[0];
-		string[] fraction2 = new string[0];
-		if(parts[0] != null)
-			fraction1 = parts[0].Split(appStateSeparator[0]);
-		if(parts[1] != null)
-			fraction2 = parts[1].Split(appStateSeparator[0]);
 		// Both states merge in as loads do, and the merged state answers this key's conflict.
 		decodeAppState(parts[0]);
 		decodeAppState(parts[1]);

@@ -19,8 +19,7 @@ public class HTTPRequest
 				int read = stream.Read(buffer, 0, buffer.Length);
 				if (read <= 0)
 				{
-					byte[] ret = ms.ToArray();
-					return ret;
+					return ms.ToArray();
 				}
 				ms.Write(buffer, 0, read);
 			}

@@ -1082,7 +1082,7 @@ public partial class MainMenu : MonoBehaviour
             next = 0;
         // The value tween calls startAnimUpdate, which copies next into current. The alpha tween
         // fades that pair from 0 to 1 over one second.
-        var ig = (Hashtable)new Hash();
+        var ig = new Hash();
         ig.Add("from", 1f);
         ig.Add("to", 0f);
         ig.Add("onupdate", "startAnimUpdate");
@@ -1092,7 +1092,7 @@ public partial class MainMenu : MonoBehaviour
         ig.Add("delay", 3);
         ig.Add("easetype", "easeOutElastic");
         iTween.ValueTo(gameObject, ig);
-        var igAlpha = (Hashtable)new Hash();
+        var igAlpha = new Hash();
         igAlpha.Add("from", 0f);
         igAlpha.Add("to", 1f);
         igAlpha.Add("onupdate", "startAnimAlpha");
@@ -1116,7 +1116,7 @@ public partial class MainMenu : MonoBehaviour
         current = 0;
         next = 0;
         anim_pos = 1;
-        var ig = (Hashtable)new Hash();
+        var ig = new Hash();
         ig.Add("from", 1f);
         ig.Add("to", 0f);
         ig.Add("onupdate", "startAnimUpdate");
@@ -1129,7 +1129,7 @@ public partial class MainMenu : MonoBehaviour
 
         anim_alpha = 0;
 
-        var igAlpha = (Hashtable)new Hash();
+        var igAlpha = new Hash();
         igAlpha.Add("from", 0f);
         igAlpha.Add("to", 1f);
         igAlpha.Add("onstart", "start2AnimAlpha");
@@ -1583,7 +1583,7 @@ public partial class MainMenu : MonoBehaviour
                                 levelstring);
                     }
 
-                    var k = new int();
+                    int k;
                     // Draws levelStars - 1 stars down the right edge of the button, matching the
                     // stars + 1 storage.
                     for (k = 0; k < levelStars - 1; k++)
@@ -1880,8 +1880,8 @@ public partial class MainMenu : MonoBehaviour
     public static int countEarnedStars()
     {
         var level_count = 0;
-        var i = new int();
-        var stars = new int();
+        int i;
+        int stars;
 
         for (i = 0; i < LevelSelection.LevelCount[MainMenu.currentWorld]; i++)
         {
@@ -1900,8 +1900,8 @@ public partial class MainMenu : MonoBehaviour
     public static int countTotalEarnedStars()
     {
         var level_count = 0;
-        var i = new int();
-        var stars = new int();
+        int i;
+        int stars;
 
         int j;
         for (j = 0; j < LevelSelection.LevelCount.Length; j++)

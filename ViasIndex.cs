@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using Boo.Lang.Runtime;
 using UnityEngine;
 using Object = UnityEngine.Object;
 
@@ -17,12 +16,12 @@ public class ViasIndex
 
     public virtual void addViaIndex(int x, int z, Railway obj)
     {
-        if (RuntimeServices.EqualityOperator(vias_index, null))
+        if (vias_index == null)
         {
             vias_index = new Hashtable();
         }
 
-        vias_index[RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("via_", x), "_"), z)] = obj;
+        vias_index["via_" + x + "_" + z] = obj;
     }
 
     /// <summary>
@@ -31,13 +30,7 @@ public class ViasIndex
     /// </summary>
     public virtual Railway checkViaIndex(int x, int z, GameObject obj, Railway old)
     {
-        object result = vias_index[RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("via_", x), "_"), z)];
-        if (!(result is Railway))
-        {
-            result = RuntimeServices.Coerce(result, typeof(Railway));
-        }
-
-        Railway via = (Railway)result;
+        Railway via = (Railway)vias_index["via_" + x + "_" + z];
         if (via != null)
         {
             // Moving onto a different piece tells the old piece first, then the new one; staying
@@ -60,7 +53,7 @@ public class ViasIndex
 
     public static ViasIndex getInstance()
     {
-        if (RuntimeServices.EqualityOperator(instance, null))
+        if (instance == null)
         {
             instance = new ViasIndex();
         }

@@ -185,7 +185,7 @@ public class WorldUpdater : MonoBehaviour
 		
 		bannerHidden = true;
 		
-		float screen_factor = (float)Screen.width/(float)Screen.height;
+		float screen_factor = (float)Screen.width/Screen.height;
 		
 		// Maps aspect ratio to a 0..1 blend: 16:9 (1.7777) gives 0, and 4:3 (1.3333) gives about
 		// 1.0, so the field of view runs from 14 on widescreens to 18 on squarer screens. Ratios
@@ -1027,7 +1027,7 @@ public class WorldUpdater : MonoBehaviour
 			
 			if(finished) {
 				if(solucion_activa) {
-					solution_end_timer += 1*Time.deltaTime;
+					solution_end_timer += Time.deltaTime;
 				
 					if(solution_end_timer >= 5) {
 						Application.LoadLevel(Application.loadedLevelName); // Reload immediately

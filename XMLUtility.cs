@@ -6,18 +6,15 @@ using UnityEngine;
 public class XMLNode : Hash {
 
 	public XMLNodeList GetNodeList(string path) {
-		object obj = this.GetObject(path);
-		return obj as XMLNodeList;
+		return this.GetObject(path) as XMLNodeList;
 	}
 
 	public XMLNode GetNode(string path) {
-		object obj = this.GetObject(path);
-		return obj as XMLNode;
+		return this.GetObject(path) as XMLNode;
 	}
 
 	public string GetValue(string path) {
-		object obj = this.GetObject(path);
-		return obj as string;
+		return this.GetObject(path) as string;
 	}
 
 	//Gets a node / variable

@@ -44,7 +44,7 @@ public float getMedia(int x1, int x2, int y, float v1, float v2) {
 	float media = (v1 + v2)/2;
 	// The offset grows with the span: a span of 512 allows up to ±5.12, so coarse levels shape the
 	// terrain and fine levels add detail.
-	media += UnityEngine.Random.Range(-1.0f, 1.0f) *(Mathf.Abs(x2-x1) + 0)/100f; /////////// arbitrary number
+	media += UnityEngine.Random.Range(-1.0f, 1.0f) *Mathf.Abs(x2-x1)/100f; /////////// arbitrary number
 	return media;
 }
 

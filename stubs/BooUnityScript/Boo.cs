@@ -1,7 +1,6 @@
-// Stand-in for the Boo language runtime: the Hash table and the dynamic operators UnityScript compiles to.
+// Stand-in for the Boo language runtime: the Hash table and the equality operator UnityScript compiles to.
 using System;
 using System.Collections;
-using System.Globalization;
 
 namespace Boo.Lang
 {
@@ -25,31 +24,9 @@ namespace Boo.Lang.Runtime
             return lhs.Equals(rhs);
         }
 
-        // A string on either side joins the two as text ("via_" + 3 is "via_3"); two numbers add.
-        public static object op_Addition(object lhs, object rhs)
-        {
-            if (lhs is string || rhs is string)
-                return Text(lhs) + Text(rhs);
-            if (lhs is int a && rhs is int b)
-                return a + b;
-            return Convert.ToDouble(lhs) + Convert.ToDouble(rhs);
-        }
-
-        public static object Coerce(object value, Type toType)
-        {
-            if (value == null || toType.IsInstanceOfType(value))
-                return value;
-            return Convert.ChangeType(value, toType);
-        }
-
         private static bool IsNumber(object value)
         {
             return value is int || value is long || value is float || value is double || value is short || value is byte || value is decimal;
-        }
-
-        private static string Text(object value)
-        {
-            return Convert.ToString(value, CultureInfo.InvariantCulture);
         }
     }
 }
