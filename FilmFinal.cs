@@ -70,8 +70,8 @@ public class FilmFinal : MonoBehaviour
 		
 		// Random start and end tilt in radians. min_angle lies in [-pi/4, 0] and max_angle in [0,
 		// pi/48], so the postcard always swings from a left tilt toward a slight right tilt.
-		min_angle = -(3.1415927F / 4) * UnityEngine.Random.value;
-		max_angle = (3.1415927F / 48) * UnityEngine.Random.value;
+		min_angle = -(Mathf.PI / 4) * UnityEngine.Random.value;
+		max_angle = (Mathf.PI / 48) * UnityEngine.Random.value;
 
 		enviado = false;
 		
@@ -278,7 +278,7 @@ public class FilmFinal : MonoBehaviour
 		// Rotates and scales about the screen centre. angle is in radians, so it is converted to
 		// degrees for AngleAxis.
 		GUI.matrix = Matrix4x4.TRS (new Vector3 (Screen.width / 2, Screen.height / 2, 0), Quaternion.identity, Vector3.one) * 
-			Matrix4x4.TRS (Vector3.zero, Quaternion.AngleAxis (angle * 180 / 3.1415927F, new Vector3 (0, 0, 1)), Vector3.one * scale);
+			Matrix4x4.TRS (Vector3.zero, Quaternion.AngleAxis (angle * 180 / Mathf.PI, new Vector3 (0, 0, 1)), Vector3.one * scale);
 		
 		GUI.DrawTexture (rect_image, background);
 
