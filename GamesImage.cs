@@ -21,13 +21,13 @@ public class GamesImage : System.Object {
 	// whether the GamesImage has been loaded yet
 	private bool loaded;
 
-	// passed from GamesDraw, this is the assignment (image) of the page
+	// the era whose level grid shows the image
 	public int world;
 
-	public GamesImage(Rect r, string loc, int wo) {
+	public GamesImage(Rect r, string loc, int world) {
 		this.location = loc;
 		this.rect = r;
-		this.world = wo;
+		this.world = world;
 
 		// grab the placeholder image
 		this.texture = (Texture2D)Resources.Load("Buttons/plus");

@@ -1156,9 +1156,9 @@ public class WorldUpdater : MonoBehaviour
 								AudioSource.PlayClipAtPoint(click_clip,transform.position);
 							
 								if(!finish_done) {
-									int isflag = PlayerPrefs.GetInt("LevelComplete_" + MainMenu.currentWorld + "_" + MainMenu.currentLevel,0);
+									int level_complete_before = PlayerPrefs.GetInt("LevelComplete_" + MainMenu.currentWorld + "_" + MainMenu.currentLevel,0);
 						
-									if(isflag == 0) {
+									if(level_complete_before == 0) {
 										PlayerPrefs.SetInt("LevelComplete_" + MainMenu.currentWorld + "_" + MainMenu.currentLevel,1);
 									
 										if(skips_left > 0) {
